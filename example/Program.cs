@@ -1,5 +1,6 @@
 // The start: the host's part. It builds the two scenes that the scripts load from src/'s own
 // components and plays them with the input lines that it reads; see the README.
+using System;
 using System.Globalization;
 using System.Linq;
 using TMPro;
@@ -19,13 +20,13 @@ public static class Scenes
         Host.Step();
         Report();
         string line;
-        while ((line = System.Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null)
         {
             var problem = Play(line.Trim());
             if (problem == null)
                 Report();
             else
-                System.Console.WriteLine($"skipped \"{line}\": {problem}");
+                Console.WriteLine($"skipped \"{line}\": {problem}");
         }
     }
 
@@ -48,7 +49,7 @@ public static class Scenes
             Host.Step();
             return null;
         }
-        var words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var numbers = new float[5];
         if (words.Length != 6 || !Enumerable.Range(0, 5).All(i => float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]))
             || !new[] { "-", "L", "R", "LR" }.Contains(words[5]))
@@ -61,7 +62,7 @@ public static class Scenes
             Input.keys.Add(KeyCode.Mouse0);
         if (words[5].Contains('R'))
             Input.keys.Add(KeyCode.Mouse1);
-        for (int frame = 0; frame < System.Math.Round(numbers[0] * 50); frame++)
+        for (int frame = 0; frame < Math.Round(numbers[0] * 50); frame++)
             Host.Step();
         return null;
     }
@@ -85,14 +86,14 @@ public static class Scenes
                 line += $" | ship ({t.position.x:0.00}, {t.position.y:0.00}) aim ({t.up.x:0.00}, {t.up.y:0.00})";
         }
         var tags = Host.objects.Where(g => g.activeInHierarchy && g.tag != "Untagged").GroupBy(g => g.tag).OrderBy(g => g.Key).Select(g => $"{g.Key} {g.Count()}");
-        System.Console.WriteLine(line + " | " + string.Join(", ", tags));
+        Console.WriteLine(line + " | " + string.Join(", ", tags));
     }
 
     static void BuildMainMenu()
     {
         Loaded("MainMenu");
-        Make("MainCamera", 0, 0, -10).AddComponent<Camera>();
-        Make("Untagged", 0, 0).AddComponent<MenuManager>();
+        Make(0, 0, null, "MainCamera", -10).AddComponent<Camera>();
+        Make(0, 0).AddComponent<MenuManager>();
     }
 
     static void BuildGame()
@@ -113,9 +114,9 @@ public static class Scenes
         collectable.images = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
         collectable.scoreWhenPicked = 50;
 
-        var hud = Make("Untagged", 0, 0).transform;
-        var spawnPoint = Make("Untagged", 0, -3);
-        var player = Make("Player", 0, -3);
+        var hud = Make(0, 0).transform;
+        var spawnPoint = Make(0, -3);
+        var player = Make(0, -3, null, "Player");
         Body(player, 0.5f, 1);
         player.AddComponent<PlayerMovement>().moveSpeed = 5;
         player.AddComponent<ScreenBounds>();
@@ -126,16 +127,16 @@ public static class Scenes
         shoot.fireRate_Charged = 0.6f;
         shoot.fireSpeed_Charged = 400;
         shoot.fireRate_ChargedBuffed = 0.3f;
-        shoot.shootPointFront = Make("Untagged", 0, 0.8f, 0, player.transform).transform;
-        shoot.shootPointLeft = Make("Untagged", -0.5f, 0.4f, 0, player.transform).transform;
-        shoot.shootPointRight = Make("Untagged", 0.5f, 0.4f, 0, player.transform).transform;
+        shoot.shootPointFront = Make(0, 0.8f, player.transform).transform;
+        shoot.shootPointLeft = Make(-0.5f, 0.4f, player.transform).transform;
+        shoot.shootPointRight = Make(0.5f, 0.4f, player.transform).transform;
         shoot.shootPrefab = playerBullet;
         shoot.shootPrefab_Charged = chargedBullet;
         var shield = player.AddComponent<PlayerShield>();
         shield.shieldRechargeRate = 8;
         shield.shieldCharge = 100;
-        shield.shieldBar = Make("Untagged", 0, 0, 0, hud).AddComponent<Image>();
-        shield.shieldForceField = Make("Shield", 0, 0, 0, player.transform);
+        shield.shieldBar = Make(0, 0, hud).AddComponent<Image>();
+        shield.shieldForceField = Make(0, 0, player.transform, "Shield");
         Body(shield.shieldForceField, 1, 0);
         shield.text = Text(hud);
         shield.resetTime = 3;
@@ -146,20 +147,20 @@ public static class Scenes
         life.timeInvencible = 2;
         life.respawns = 2;
 
-        var camera = Make("MainCamera", 0, 0, -10);
+        var camera = Make(0, 0, null, "MainCamera", -10);
         camera.AddComponent<Camera>();
         var follow = camera.AddComponent<CameraFollowTarget>();
         follow.followThis = spawnPoint.transform;
         follow.offsetY = 3;
 
-        var manager = Make("Untagged", 0, 0);
+        var manager = Make(0, 0);
         var score = manager.AddComponent<GameScore>();
         score.scoreText = Text(hud);
         var state = manager.AddComponent<GameState>();
-        state.wonPanel = Make("Untagged", 0, 0, 0, hud);
+        state.wonPanel = Make(0, 0, hud);
         score.endScoreTextWin = Text(state.wonPanel.transform);
         state.wonPanel.SetActive(false);
-        state.losePanel = Make("Untagged", 0, 0, 0, hud);
+        state.losePanel = Make(0, 0, hud);
         score.endScoreTextLose = Text(state.losePanel.transform);
         state.losePanel.SetActive(false);
 
@@ -178,9 +179,9 @@ public static class Scenes
         asteroid.AddComponent<AutoDestroy>().lifeTime = 8;
 
         foreach (var x in new[] { -4f, -2.5f, 2.5f, 4f })
-            Make("MovePoints", x, System.Math.Abs(x) - 1.5f);
+            Make(x, Math.Abs(x) - 1.5f, null, "MovePoints");
 
-        var boss = Make("Boss", 0, 3.8f);
+        var boss = Make(0, 3.8f, null, "Boss");
         Body(boss, 1.2f, 0);
         boss.AddComponent<Boss>();
         Mortal(boss, 30, 0, yellowExplosion, powerUp);
@@ -188,8 +189,8 @@ public static class Scenes
         boss.AddComponent<LookAt>().target = player;
         boss.AddComponent<Animator>().events["Boss"] = "SpawnBoss";
 
-        var spawner = Make("Untagged", 0, 0).AddComponent<EnemySpawner>();
-        spawner.spawnPoints = new[] { -5f, -2.5f, 0, 2.5f, 5 }.Select(x => Make("Untagged", x, 6).transform).ToArray();
+        var spawner = Make(0, 0).AddComponent<EnemySpawner>();
+        spawner.spawnPoints = new[] { -5f, -2.5f, 0, 2.5f, 5 }.Select(x => Make(x, 6).transform).ToArray();
         spawner.enemys = new[] { asteroid, asteroid, enemyShip };
         spawner.chanceToSpawn = 36;
         spawner.timeToSpawn = 1.5f;
@@ -199,10 +200,10 @@ public static class Scenes
     static void Loaded(string scene)
     {
         current = scene;
-        System.Console.WriteLine("scene " + scene);
+        Console.WriteLine("scene " + scene);
     }
 
-    static GameObject Make(string tag, float x, float y, float z = 0, Transform parent = null)
+    static GameObject Make(float x, float y, Transform parent = null, string tag = "Untagged", float z = 0)
     {
         var made = new GameObject { tag = tag };
         made.transform.parent = parent;
@@ -213,7 +214,7 @@ public static class Scenes
     // Prefabs are built inactive; their copies are active.
     static GameObject Prefab(string tag, float radius, float mass)
     {
-        var prefab = Make(tag, 0, 0);
+        var prefab = Make(0, 0, null, tag);
         prefab.SetActive(false);
         Body(prefab, radius, mass);
         return prefab;
@@ -227,7 +228,7 @@ public static class Scenes
             owner.AddComponent<Rigidbody2D>().mass = mass;
     }
 
-    static TextMeshProUGUI Text(Transform parent) => Make("Untagged", 0, 0, 0, parent).AddComponent<TextMeshProUGUI>();
+    static TextMeshProUGUI Text(Transform parent) => Make(0, 0, parent).AddComponent<TextMeshProUGUI>();
 
     static ParticleSystem Effect()
     {
@@ -253,8 +254,8 @@ public static class Scenes
         guns.bulletPrefab = bullet;
         guns.bulletSpeed = 250;
         guns.fireRate = fireRate;
-        guns.shootPoint = xs.Select(x => Make("Untagged", x, y, 0, ship.transform).transform).ToArray();
-        guns.directions = xs.Select(x => Make("Untagged", x * 1.5f, y - 1, 0, ship.transform).transform).ToArray();
+        guns.shootPoint = xs.Select(x => Make(x, y, ship.transform).transform).ToArray();
+        guns.directions = xs.Select(x => Make(x * 1.5f, y - 1, ship.transform).transform).ToArray();
     }
 
     static void Mortal(GameObject enemy, int life, float dropChance, ParticleSystem explosion, GameObject powerUp)

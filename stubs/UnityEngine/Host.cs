@@ -17,14 +17,7 @@ namespace UnityEngine
 
         public static void Step()
         {
-            foreach (var script in Scripts().Where(s => !s.started))
-            {
-                if (Runs(script))
-                {
-                    script.started = true;
-                    Send(script, "Start");
-                }
-            }
+            Each("Start");
             Each("FixedUpdate");
             Physics();
             Each("Update");
@@ -48,18 +41,18 @@ namespace UnityEngine
             }
         }
 
-        static bool Runs(MonoBehaviour script) => script.enabled && script.gameObject.activeInHierarchy;
-
-        static List<MonoBehaviour> Scripts() => Active<MonoBehaviour>().Where(s => s.enabled).ToList();
-
         static List<T> Active<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
 
+        // Calls the method on each enabled script of the active objects: Start once, the others after it.
         static void Each(string method)
         {
-            foreach (var script in Scripts())
+            foreach (var script in Active<MonoBehaviour>())
             {
-                if (script.started && Runs(script))
+                if (script.enabled && script.gameObject.activeInHierarchy && script.started == (method != "Start"))
+                {
+                    script.started = true;
                     Send(script, method);
+                }
             }
         }
 

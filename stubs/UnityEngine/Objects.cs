@@ -20,19 +20,15 @@ namespace UnityEngine
                 {
                     foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        var value = field.GetValue(part);
-                        if (value is Object reference && map.TryGetValue(reference, out var mapped))
+                        if (field.GetValue(part) is Object reference && map.TryGetValue(reference, out var mapped))
                         {
                             field.SetValue(part, mapped);
                         }
-                        else if (value is Object[] array)
+                        else if (field.GetValue(part) is Object[] array)
                         {
                             array = (Object[])array.Clone();
                             for (int i = 0; i < array.Length; i++)
-                            {
-                                if (array[i] != null && map.TryGetValue(array[i], out mapped))
-                                    array[i] = mapped;
-                            }
+                                array[i] = array[i] != null && map.TryGetValue(array[i], out mapped) ? mapped : array[i];
                             field.SetValue(part, array);
                         }
                     }
@@ -139,8 +135,6 @@ namespace UnityEngine
         {
             var copy = (Component)MemberwiseClone();
             copy.gameObject = owner;
-            if (copy is MonoBehaviour script)
-                script.awoken = script.started = false;
             map[this] = copy;
             return copy;
         }
