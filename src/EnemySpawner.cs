@@ -29,7 +29,7 @@ public class EnemySpawner : MonoBehaviour
         {
             if (timeToSpawn <= 0)
             {
-                Spawenemys();
+                SpawnEnemys();
                 timeToSpawn = timeToSpawnRef;
             }
             else
@@ -45,7 +45,7 @@ public class EnemySpawner : MonoBehaviour
         }
     }
 
-    public void Spawenemys()
+    public void SpawnEnemys()
     {
         for(int i=0; i < spawnPoints.Length; i++)
         {
