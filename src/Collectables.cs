@@ -48,7 +48,7 @@ public class Collectables : MonoBehaviour
                 default:
                     break;
                 case (Collectable.life):
-                    other.GetComponent<PlayerLife>().RefilLife();
+                    other.GetComponent<PlayerLife>().RefillLife();
                     break;
                 case (Collectable.shield):
                     other.GetComponent<PlayerShield>().shieldDepleted = false;

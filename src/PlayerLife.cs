@@ -57,7 +57,7 @@ public class PlayerLife : MonoBehaviour
         }
     }
 
-    public void RefilLife()
+    public void RefillLife()
     {
         life += 1;
 

@@ -169,7 +169,7 @@ public class GameTests
     public void LifeNeverGoesAboveThree()
     {
         Load();
-        PlayerLife.instance.RefilLife();
+        PlayerLife.instance.RefillLife();
         Assert.Equal(3, PlayerLife.instance.life);
     }
 
